@@ -2,12 +2,12 @@ using System;
 
 namespace Melretec.ch.Firma.BaseLibrary;
 
-public class TimeSpanLibrary
+public static class TimeSpanLibrary
 {
     /// <summary>
     /// formating of timespan
     /// </summary>
-    public static string MillisecondsToString(int milliseconds)
+    public static string MillisecondsToString(this int milliseconds)
     {
         string signString = milliseconds < 0 ? "-" : "";
         // Math.Abs of int.MinValue throws OverflowException.

@@ -2,13 +2,10 @@ using Melretec.ch.Firma.BaseLibrary;
 using Melretec.ch.Firma.BaseLibrary.Configuration;
 using Melretec.ch.Firma.BaseLibrary.Loggers;
 using Melretec.ch.Firma.Game.Exceptions;
-using Melretec.ch.Firma.Game.Players;
-using Melretec.ch.Firma.Game.Productions;
 using Melretec.ch.Firma.Game.Worlds;
 using Melretec.ch.Firma.gRPCContract.Proto;
 using System;
 using System.Collections.Generic;
-using Melretec.ch.Firma.BaseLibrary.People;
 
 namespace Melretec.ch.Firma.Game.Companies
 {

@@ -62,7 +62,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         /// </summary>
         private void OnDayPassed(DateTime date)
         {
-            Logger.WriteLog(ILogger.LoggingLevel.DEBUG, $"New day in Company Manager: {date.ToShortDateString()}");
+            Logger.WriteLog(ILogger.LoggingLevel.Debug, $"New day in Company Manager: {date.ToShortDateString()}");
             lock (this)
             {
                 foreach (Company company in Companies)
@@ -88,7 +88,7 @@ namespace Melretec.ch.Firma.Game.Companies {
 
                 // add company to manager
                 Companies.Add(company);
-                Logger.WriteLog(ILogger.LoggingLevel.INFORM, $"Company '{company.Name}' (ID={company.Id}) added.");
+                Logger.WriteLog(ILogger.LoggingLevel.Info, $"Company '{company.Name}' (ID={company.Id}) added.");
             }
         }
 
@@ -145,7 +145,7 @@ namespace Melretec.ch.Firma.Game.Companies {
                 Companies.Clear();
                 using (CompanyManagerConfigurationFile settingsFile = new(DirectoryPath)) {
                     ReadCompaniesData(settingsFile);
-                    Logger.WriteLog(ILogger.LoggingLevel.DEBUG, $"Read {Companies.Count} companies from repository.");
+                    Logger.WriteLog(ILogger.LoggingLevel.Debug, $"Read {Companies.Count} companies from repository.");
                 }
             }
         }
@@ -158,12 +158,12 @@ namespace Melretec.ch.Firma.Game.Companies {
             // Errors are logged and rethrown so the caller sees the failed save.
             lock (this) {
                 try {
-                    Logger.WriteLog(ILogger.LoggingLevel.DEBUG, $"Saving {Companies.Count} companies to repository...");
+                    Logger.WriteLog(ILogger.LoggingLevel.Debug, $"Saving {Companies.Count} companies to repository...");
                     using CompanyManagerConfigurationFile settingsFile = new(DirectoryPath);
                     WriteCompanyDataToXml(settingsFile);
                 }
                 catch (Exception e) {
-                    Logger.WriteLog(ILogger.LoggingLevel.ERROR,
+                    Logger.WriteLog(ILogger.LoggingLevel.Error,
                         "Write world data: Error occurred. Exception=\"" + e.Message + "\"");
                     throw;
                 }
@@ -177,7 +177,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         {
             lock (this)
             {
-                Logger.WriteLog(ILogger.LoggingLevel.DEBUG, "Shutting down company manager...");
+                Logger.WriteLog(ILogger.LoggingLevel.Debug, "Shutting down company manager...");
                 // WriteData takes the same lock again, which the re-entrant monitor allows.
                 WriteData();
             }
@@ -231,7 +231,7 @@ namespace Melretec.ch.Firma.Game.Companies {
                     company = Companies.FirstOrDefault(c => c.Id == companyId) ??
                               throw new GameDataNotFound($"Company with ID={companyId} does not exist.");
                 Companies.Remove(company);
-                Logger.WriteLog(ILogger.LoggingLevel.INFORM, $"Company '{company.Name}' (ID={company.Id}) removed.");
+                Logger.WriteLog(ILogger.LoggingLevel.Info, $"Company '{company.Name}' (ID={company.Id}) removed.");
             }
         }
 
@@ -268,7 +268,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             }
             catch (Exception e)
             {
-                Logger.WriteLog(ILogger.LoggingLevel.ERROR,
+                Logger.WriteLog(ILogger.LoggingLevel.Error,
                     "Read world data: Cannot read settings. Exception=\"" + e.Message + "\"");
             }
         }

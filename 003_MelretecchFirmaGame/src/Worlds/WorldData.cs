@@ -194,7 +194,7 @@ namespace Melretec.ch.Firma.Game.Worlds
         /// <param name="xmlFileWriter">XML writer to write the world data to.</param>
         public void WriteToXml(XmlWriter xmlFileWriter)
         {
-            Logger.WriteLog(ILogger.LoggingLevel.Verbose, $"Writing {ProductsManager.Count} products to file.");
+            Logger.WriteLog(ILogger.LoggingLevel.Debug, $"Writing {ProductsManager.Count} products to file.");
             ProductsManager.WriteData(xmlFileWriter);
 
             // Write production costs

@@ -41,7 +41,7 @@ namespace Melretec.ch.Firma.Game.Worlds
             //A tick is equal to one day of world time
             var newTime = TimerData.IncrementOneDay();
 
-            Logger.WriteLog(ILogger.LoggingLevel.Regular, "New day: " + newTime.ToIsoDate());
+            Logger.WriteLog(ILogger.LoggingLevel.Info, "New day: " + newTime.ToIsoDate());
 
             OnDayPassed?.Invoke(newTime);
         }
@@ -72,7 +72,7 @@ namespace Melretec.ch.Firma.Game.Worlds
         {
             TimerData.ReadFromXml(xmlNode);
 
-            Logger.WriteLog(ILogger.LoggingLevel.Verbose, $"World timer initialized with speed factor: {TimerData.SpeedFactor}");
+            Logger.WriteLog(ILogger.LoggingLevel.Debug, $"World timer initialized with speed factor: {TimerData.SpeedFactor}");
         }
 
 
@@ -94,7 +94,7 @@ namespace Melretec.ch.Firma.Game.Worlds
         private void StopTimer()
         {
             Timer.Change(Timeout.Infinite, Timeout.Infinite);
-            Logger.WriteLog(ILogger.LoggingLevel.Regular, "World timer stopped.");
+            Logger.WriteLog(ILogger.LoggingLevel.Info, "World timer stopped.");
         }
 
         private int GetTickInterval()
@@ -112,7 +112,7 @@ namespace Melretec.ch.Firma.Game.Worlds
         {
             var tickInterval = GetTickInterval();
             Timer.Change(tickInterval, tickInterval);
-            Logger.WriteLog(ILogger.LoggingLevel.Verbose, "World timer started with wait time of " + tickInterval.MillisecondsToString() + " per day");
+            Logger.WriteLog(ILogger.LoggingLevel.Debug, "World timer started with wait time of " + tickInterval.MillisecondsToString() + " per day");
         }
     }
 }

@@ -1,3 +1,4 @@
+using Melretec.ch.Firma.BaseLibrary;
 using Melretec.ch.Firma.BaseLibrary.Configuration;
 using Melretec.ch.Firma.BaseLibrary.Exceptions;
 using Melretec.ch.Firma.BaseLibrary.Loggers;

@@ -72,7 +72,7 @@ namespace Melretec.ch.Firma.UI.Shared.Controls {
         /// logs on.
         /// </summary>
         public void OnSubmit() {
-            Logger.WriteLog( ILogger.LoggingLevel.Trace, $"OnSubmit called (_tryPingPressed={_tryPingPressed})" );
+            Logger.WriteLog( ILogger.LoggingLevel.Debug, $"OnSubmit called (_tryPingPressed={_tryPingPressed})" );
             if ( _tryPingPressed ) {
                 _tryPingPressed = false;
                 return;
@@ -107,7 +107,7 @@ namespace Melretec.ch.Firma.UI.Shared.Controls {
         }
 
         public void TryPing() {
-            Logger.WriteLog( ILogger.LoggingLevel.Trace, "TryPing called." );
+            Logger.WriteLog( ILogger.LoggingLevel.Debug, "TryPing called." );
             _tryPingPressed = true;
             ConnectionStatus = CheckConnection() ? "Verbunden" : "Nicht verbunden";
         }

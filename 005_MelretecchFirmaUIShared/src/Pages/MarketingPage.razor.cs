@@ -1,6 +1,5 @@
 using Melretec.ch.Firma.ClientLibrary.Proxies;
 using Melretec.ch.Firma.Game.Companies;
-using Melretec.ch.Firma.Game.ProductionStructures;
 using Melretec.ch.Firma.gRPCContract.Proto;
 using Melretec.ch.Firma.UI.Shared.Controls;
 using Melretec.ch.Firma.UI.Shared.Library;

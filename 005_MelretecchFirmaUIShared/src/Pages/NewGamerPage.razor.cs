@@ -1,9 +1,7 @@
 using Melretec.ch.Firma.gRPCContract.Proto;
 using Melretec.ch.Firma.Game.Companies;
-using Melretec.ch.Firma.Game.GameActions;
 using Melretec.ch.Firma.Game.Worlds;
 using Melretec.ch.Firma.UI.Shared.Library;
-using Melretec.ch.Firma.BaseLibrary.UserInterfaces;
 using Microsoft.AspNetCore.Components;
 using System;
 using System.Collections.Generic;

@@ -28,7 +28,7 @@ public class RemoveGamerPage : ConnectedPage
         }
         catch (Exception ex)
         {
-            Logger.WriteLog(ILogger.LoggingLevel.Minimal, $"Fehler beim Laden der Spielerlist: {ex.Message}");
+            Logger.WriteLog(ILogger.LoggingLevel.Error, $"Fehler beim Laden der Spielerlist: {ex.Message}");
             Error = true;
             ErrorText = $"Fehler beim Laden der Spielerliste: {ex.Message}";
         }
