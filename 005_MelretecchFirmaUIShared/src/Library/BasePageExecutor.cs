@@ -1,4 +1,5 @@
 using Melretec.ch.Firma.BaseLibrary;
+using Melretec.ch.Firma.Game.Companies;
 using Melretec.ch.Firma.UI.Shared.Exceptions;
 using Melretec.ch.Firma.UI.Shared.Pages;
 

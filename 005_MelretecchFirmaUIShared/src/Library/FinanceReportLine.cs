@@ -29,15 +29,15 @@ public class FinanceReportLine
 		// Any type without a case here, including types added later, shows as "Anderes".
 		switch (Transaction.Type)
         {
-            case FinanceTransaction.TransactionType.StartUp: return "Startkapital";
-            case FinanceTransaction.TransactionType.Investments: return "Investitionen";
-			case FinanceTransaction.TransactionType.Hiring: return "Anstellungskosten";
-			case FinanceTransaction.TransactionType.ProductionStaff: return "Löhne Produktion";
-			case FinanceTransaction.TransactionType.SellingStaff: return "Löhne Verkauf";
-			case FinanceTransaction.TransactionType.Development: return "Entwicklungskosten";
-			case FinanceTransaction.TransactionType.RawMaterial: return "Kauf Rohstoffe";
-			case FinanceTransaction.TransactionType.Energy: return "Energiekosten";
-			case FinanceTransaction.TransactionType.Revenue: return "Verkäufe";
+            case FinanceTransaction.TransactionType.INITIAL: return "Startkapital";
+            case FinanceTransaction.TransactionType.INVESTMENT_COST: return "Investitionen";
+			case FinanceTransaction.TransactionType.HIRING_COSTS: return "Anstellungskosten";
+			case FinanceTransaction.TransactionType.MANUFACTURING_SALARY: return "Löhne Produktion";
+			case FinanceTransaction.TransactionType.SALES_SALARY: return "Löhne Verkauf";
+			case FinanceTransaction.TransactionType.DEVELOPMENT_COST: return "Entwicklungskosten";
+			case FinanceTransaction.TransactionType.RAW_MATERIAL_PURCHASE: return "Kauf Rohstoffe";
+			case FinanceTransaction.TransactionType.ENERGY_COST: return "Energiekosten";
+			case FinanceTransaction.TransactionType.SALES_INCOME: return "Verkäufe";
             default: return "Anderes";
         }
     }

@@ -130,7 +130,7 @@ public partial class NewGamerPage : ConnectedPage
 
     private AccessRight GetAccessRight()
     {
-        return NewUserIsAdmin ? AccessRight.Admin : AccessRight.Normal;
+        return NewUserIsAdmin ? AccessRight.Admin : AccessRight.User;
     }
 
     private bool DataIsValid()
