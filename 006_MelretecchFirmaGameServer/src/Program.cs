@@ -1,0 +1,3 @@
+using Melretec.ch.Firma.GameServer;
+
+GameServerHost.Create(args).Run();
