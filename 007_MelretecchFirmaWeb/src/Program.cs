@@ -1,0 +1,3 @@
+using Melretec.ch.Firma.Web;
+
+WebFrontEndHost.Create(args).Run();
