@@ -1,6 +1,10 @@
 using Melretec.ch.Firma.ClientLibrary.Proxies;
 using Melretec.ch.Firma.GameServer;
+using Melretec.ch.Firma.Game.Companies;
+using Melretec.ch.Firma.Game.Worlds;
+using Melretec.ch.Firma.gRPCContract.Proto;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Melretec.ch.Firma.Tests;
 
@@ -27,6 +31,26 @@ public class RunningGameServer : IDisposable
         proxy.Logon("admin", "admin");
         return proxy;
     }
+
+    /// <summary>
+    /// A player account (password "pw") with a company in Zürich that has a subsidiary in Bern.
+    /// </summary>
+    public Company CreatePlayer(string account, string companyName)
+    {
+        TokenProxy admin = LogonAsAdmin();
+        admin.AddUser(new User { Id = account, Password = "pw", Name = account, AccessRight = AccessRight.User });
+        World world = new(string.Empty, Directory.Logger);
+        admin.GetRegionsList(world).ForEach(world.RegionsManager.AddRegion);
+        Company company = new(companyName, "Zürich", account, world);
+        company.AddNewSubsidiary("Bern");
+        admin.AddCompany(company);
+        return company;
+    }
+
+    /// <summary>
+    /// The company as the server's world holds it.
+    /// </summary>
+    public Company ServerCompany(ulong id) => App.Services.GetRequiredService<World>().CompaniesManager.GetCompany(id);
 
     /// <summary>
     /// Stops the server, which writes its data, and keeps the directory.
