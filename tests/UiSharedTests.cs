@@ -41,6 +41,15 @@ public class UiSharedTests
         Assert.Contains("Bitte geben Sie eine Serveradresse ein.", control.Markup);
     }
 
+    [Theory]
+    [InlineData("", "Server address is empty.")]
+    [InlineData(NO_SERVER, "Ping Error: ")]
+    public void InfoPageNamesAnEmptyOrUnreachableServer(string address, string expected)
+    {
+        using FirmaUi ui = new(address);
+        Assert.StartsWith(expected, ui.Render<InfoPage>().Find("em").TextContent);
+    }
+
     [Fact]
     public void NewGamerPageShowsEachValidationMessage()
     {

@@ -60,7 +60,12 @@ namespace Melretec.ch.Firma.UI.Shared.Pages
             builder.CloseComponent();
             builder.AddMarkupContent(3, "\r\n\r\n");
             builder.AddMarkupContent(4, "<h1>Info</h1>\r\n\r\n");
-            builder.AddMarkupContent(5, "<p>Game server address:</p>\r\n");
+            builder.OpenElement(11, "p");
+            builder.AddContent(12, $"Kind of UI: {KindOfUI}, platform: {Platform}");
+            builder.CloseElement();
+            builder.OpenElement(5, "p");
+            builder.AddContent(13, "Game server address: " + ServerAdresse);
+            builder.CloseElement();
             builder.OpenElement(6, "p");
             builder.AddContent(7, "Game server version: ");
             builder.OpenElement(8, "em");
