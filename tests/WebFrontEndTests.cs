@@ -38,6 +38,17 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
+    public void W1_TheEndOfTheBrowserSessionLogsItsLogonOut()
+    {
+        FirmaUi ui = new(server.Address);
+        ui.RenderLoggedOn<ProfilePage>("admin", "admin");
+        var proxy = ui.Services.GetRequiredService<IUserInterfaceData>().Proxy;
+        Assert.True(proxy.ActiveLogon);
+        ui.Dispose();
+        Assert.False(proxy.ActiveLogon);
+    }
+
+    [Fact]
     public void W2_ProfileShowsAdminAndItsButtonsAndLogsOut()
     {
         using FirmaUi ui = new(server.Address);
