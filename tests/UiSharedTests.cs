@@ -105,6 +105,14 @@ public class UiSharedTests
     }
 
     [Fact]
+    public void OnlyTheServersWorldLetsCompaniesRunTheirDays()
+    {
+        using TempDirectory temp = new();
+        Assert.NotNull(new Game.Worlds.World(temp.Path, temp.Logger).Timer.OnDayPassed);
+        Assert.Null(new ClientWorld(temp.Logger).Timer.OnDayPassed);
+    }
+
+    [Fact]
     public void FinanceReportLineNamesEachTransactionType()
     {
         Dictionary<TransactionType, string> expected = new()
