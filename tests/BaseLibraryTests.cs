@@ -80,6 +80,15 @@ public class BaseLibraryTests
         Assert.Equal(new DateTime(2024, 2, 29, 13, 14, 15, DateTimeKind.Utc), root.GetSingleUtcDateTimeValue("When"));
         Assert.Throws<InvalidXmlConfig>(() => root.GetSingleStringValue("Missing"));
         Assert.Throws<InvalidXmlConfig>(() => reader.SelectBaseSettingsNode("Other"));
+
+        // Written through FileWriter and not closed: WriteToFile still writes all of it.
+        using (TestConfigurationFile unclosed = new(temp.Path))
+        {
+            unclosed.FileWriter.WriteElementString("Root", "offen");
+            unclosed.WriteToFile();
+        }
+        reader.ReadFromFile();
+        Assert.Equal("offen", reader.RootNode.InnerText);
     }
 
     [Fact]
@@ -93,6 +102,8 @@ public class BaseLibraryTests
         Assert.True(DateLibrary.DateIsLastDayOfMonth(new DateTime(2023, 2, 28)));
         Assert.False(DateLibrary.DayOfMonthIsValid(new DateTime(2023, 2, 1), 29));
         Assert.Equal(28, DateLibrary.CreateValidDate(2023, 2, 31).Day);
+        Task<DateTime> zeroDay = Task.Run(() => DateLibrary.CreateValidDate(2023, 2, 0));
+        Assert.Throws<ArgumentOutOfRangeException>(() => zeroDay.WaitAsync(TimeSpan.FromSeconds(5)).GetAwaiter().GetResult());
         Assert.Equal("2 seconds", DateLibrary.DisplayDuration(2500));
     }
 

@@ -92,9 +92,8 @@ public static class DateLibrary
 
     public static DateTime IsoYYYYMMDDToDateTime(string strIsoDatum)
     {
-        // The length check allows 7 characters, but the day at offsets 8-9 needs at least 10;
-        // shorter input fails inside Substring instead.
-        if (strIsoDatum.Length < 7)
+        // The day at offsets 8-9 needs at least 10 characters.
+        if (strIsoDatum.Length < 10)
             throw new FormatException(
                 $"Angegbenes Datum/Zeit ist zu kurz: '{strIsoDatum}' (Erwartet: YYYY-MM-DD HH:MM:SS)");
         return new DateTime(
@@ -137,7 +136,8 @@ public static class DateLibrary
     public static DateTime CreateValidDate(uint iJahr, uint iMonat, uint iTag, DateTimeKind dateKind = DateTimeKind.Local)
     {
         var dt = DateTime.Now;
-        while (DayOfMonthIsValid(new DateTime((int)iJahr, (int)iMonat, 1), iTag) == false) --iTag;
+        // Day 0 is left to the DateTime constructor below, which refuses it.
+        while (iTag > 0 && DayOfMonthIsValid(new DateTime((int)iJahr, (int)iMonat, 1), iTag) == false) --iTag;
         // Takes the current local clock time, even when the kind is Utc.
         return new DateTime((int)iJahr, (int)iMonat, (int)iTag, dt.Hour, dt.Minute, dt.Second, dateKind);
     }

@@ -24,8 +24,7 @@ public abstract class ConfigurationFile : IDisposable
             Indent = true,
             Encoding = Encoding.Default
         };
-        // The writer writes into FileContent, so WriteToFile copies only what the writer has
-        // already flushed.
+        // The writer writes into FileContent; WriteToFile flushes it before copying.
         FileWriter = XmlWriter.Create(FileContent, xmlWriterSettings);
     }
     public string ConfigurationDirectory { get; private set; }
@@ -51,6 +50,7 @@ public abstract class ConfigurationFile : IDisposable
     public void WriteToFile()
     {
         using FileStream fileStream = new(FilePath, FileMode.Create, FileAccess.Write);
+        FileWriter.Flush();
         FileContent.WriteTo(fileStream);
         fileStream.Close();
     }
@@ -85,15 +85,14 @@ public abstract class ConfigurationFile : IDisposable
 
     protected XmlWriter InitializeWriter()
     {
-        // A new stream replaces FileContent, while the FileWriter property keeps writing to the
-        // old one; the returned writer is the only one that feeds the new stream.
+        // A new stream replaces FileContent, and FileWriter becomes the writer that feeds it.
         FileContent = new MemoryStream();
         var xmlWriterSettings = new XmlWriterSettings
         {
             Indent = true,
             Encoding = Encoding.Default
         };
-        XmlWriter FileWriter = XmlWriter.Create(FileContent, xmlWriterSettings);
+        FileWriter = XmlWriter.Create(FileContent, xmlWriterSettings);
         return FileWriter;
     }
     private XmlReader CreateXmlReader()
