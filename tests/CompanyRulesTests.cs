@@ -65,6 +65,13 @@ public class CompanyRulesTests
         FinanceTransaction energy = data.Finance.Transactions.Last();
         Assert.Equal(TransactionType.ENERGY_COST, energy.Type);
         Assert.Equal(analyzer.CalculateEneryCostsOfLastManufacture(), $"{-energy.Amount:N2}");
+
+        // The started table is finished with the two thirds it still needs, then a new one begins.
+        chair.PlannedProduction = 0;
+        data.RawMaterial = 9;
+        new ManufactureExecutor(data, MONDAY.AddDays(1)).ExecuteOneDay();
+        Assert.Equal(4u, table.FinishedProducts);
+        Assert.Equal(1 / 12.0, table.PartiallyFinishedProducts, 6);
     }
 
     [Fact]

@@ -26,6 +26,8 @@ public class WorldTests
         company.AddNewSubsidiary("Bern");
         company.Data.RawMaterialPipeline.NewestValue = 500;
         company.Data.ProductionEmployees.HirePipeline.NewestValue = 2;
+        company.Data.SalesEmployees.Number = 25;
+        company.Data.SalesEmployees.FirePipeline.NewestValue = 1;
         first.CompaniesManager.AddCompany(company);
         first.Shutdown();
 
@@ -46,7 +48,8 @@ public class WorldTests
         Assert.Equal(-2 * WorldData.DEFAULT_HIRING_COSTS, ledger.Where(t => t.Type == TransactionType.HIRING_COSTS).Sum(t => t.Amount));
         Assert.Equal(2u, data.ProductionEmployees.HirePipeline.GetSum());
         Assert.Equal(-50 * 0.8m * WorldData.DEFAULT_BASE_SALARY, ledger.Single(t => t.Type == TransactionType.MANUFACTURING_SALARY).Amount);
-        Assert.Equal(new DateTime(2025, 1, 25), ledger.Single(t => t.Type == TransactionType.SALES_SALARY).Date.Date);
+        FinanceTransaction salesSalary = ledger.Single(t => t.Type == TransactionType.SALES_SALARY);
+        Assert.Equal((new DateTime(2025, 1, 25), -25 * WorldData.DEFAULT_BASE_SALARY), (salesSalary.Date.Date, salesSalary.Amount));
 
         // A speed factor of 0 holds the timer, so the third start shows exactly what was written.
         temp.SetTimer(0);
@@ -60,6 +63,12 @@ public class WorldTests
         Assert.Equal(data.RawMaterialPipeline.ToString(), reread.RawMaterialPipeline.ToString());
         Assert.Equal(data.ProductionEmployees.HirePipeline.ToString(), reread.ProductionEmployees.HirePipeline.ToString());
         Assert.Equal(125u, reread.GetSubsidiaryByRegionName("Bern").Products[0].OnTheWay.Size);
+        Assert.Equal(1u, reread.SalesEmployees.FirePipeline.GetSum());
         third.Shutdown();
+
+        // A damaged companies file stops the start, so no later save writes a shorter list over it.
+        string companiesFile = Path.Combine(temp.Path, CompanyManagerConfigurationFile.XML_FILE_NAME);
+        File.WriteAllText(companiesFile, File.ReadAllText(companiesFile)[..300]);
+        Assert.Throws<System.Xml.XmlException>(() => new World(temp.Path, temp.Logger).Initialize());
     }
 }

@@ -83,6 +83,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             xmlWriter.WriteElementString(XML_KEY_RAW_MATERIAL, RawMaterial.ToString());
             xmlWriter.WriteElementString(XML_KEY_RAW_MATERIAL_PIPELINE, RawMaterialPipeline.ToString());
             ProductionEmployees.WriteData(xmlWriter);
+            SalesEmployees.WriteData(xmlWriter);
             xmlWriter.WriteElementString(XML_KEY_ENGINES_PIPELINE, EnginePipeline.ToString());
             EnginesManager.WriteData(xmlWriter);
             ManufactureItemsManager.WriteData(xmlWriter);
@@ -94,8 +95,9 @@ namespace Melretec.ch.Firma.Game.Companies {
 
         public void ReadFromXml(XmlNode rootNode) {
             ProductionEmployees = new ProductionEmployees();
+            SalesEmployees = new SalesEmployees();
 
-            // ProductionEmployees has already been reset to defaults above. If the node is
+            // Both departments have already been reset to defaults above. If the node is
             // missing, every other field keeps its current value.
             if (rootNode.SelectSingleNode(XML_NODE_NAME) is not { } myRootNode) {
                 return;
@@ -118,6 +120,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             }
 
             ProductionEmployees.ReadData(myRootNode);
+            SalesEmployees.ReadData(myRootNode);
 
             try {
                 string enginePipeline = myRootNode.GetSingleStringValue(XML_KEY_ENGINES_PIPELINE);

@@ -30,15 +30,17 @@ namespace Melretec.ch.Firma.Game.Companies {
         }
 
         /// <summary>
-        /// Reads the list without taking the lock.
+        /// Reads the list under the lock.
         /// </summary>
         public Company this[int index] {
             get {
-                if (index < 0 || index >= Companies.Count) {
-                    throw new IndexOutOfRangeException(
-                        $"Index {index} is out of range for Companies collection.");
+                lock (this) {
+                    if (index < 0 || index >= Companies.Count) {
+                        throw new IndexOutOfRangeException(
+                            $"Index {index} is out of range for Companies collection.");
+                    }
+                    return Companies[index];
                 }
-                return Companies[index];
             }
         }
 
@@ -126,12 +128,12 @@ namespace Melretec.ch.Firma.Game.Companies {
         }
 
         /// <summary>
-        /// Returns the live list, not a copy, so callers use it outside the lock.
+        /// Returns a copy, so callers can use it outside the lock.
         /// </summary>
         public List<Company> GetCompanyList()
         {
             lock (this) {
-                return Companies;
+                return Companies.ToList();
             }
         }
 
@@ -140,7 +142,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         /// </summary>
         public override void ReadData()
         {
-            // Cleared first. If reading fails, the companies read before the error stay loaded.
+            // Cleared first. If reading fails, the error reaches the caller.
             lock (this) {
                 Companies.Clear();
                 using (CompanyManagerConfigurationFile settingsFile = new(DirectoryPath)) {
@@ -249,7 +251,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         #region XML
 
         /// <summary>
-        /// Exceptions are logged and swallowed; there is no rollback of companies already added.
+        /// Exceptions are logged and rethrown, so a damaged file is not taken for a complete list.
         /// </summary>
         private void ReadCompaniesData(CompanyManagerConfigurationFile fileReader)
         {
@@ -270,6 +272,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             {
                 Logger.WriteLog(ILogger.LoggingLevel.Error,
                     "Read world data: Cannot read settings. Exception=\"" + e.Message + "\"");
+                throw;
             }
         }
 

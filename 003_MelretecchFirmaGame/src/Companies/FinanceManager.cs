@@ -61,8 +61,7 @@ namespace Melretec.ch.Firma.Game.Companies
       List<FinanceTransaction> filteredOutTransactions = [];
       foreach (FinanceTransaction currTransaction in Transactions)
       {
-        // The window ends at midnight of the last day, so an entry later on that day falls outside
-        // it and is kept unmerged.
+        // The window takes whole days, so an entry later on the last day is merged too.
         if (!TransactionIsWithinPeriod(currTransaction, firstDayDate, lastDayDate) ||
             currTransaction.Type == FinanceTransaction.TransactionType.INITIAL)
         {
@@ -216,12 +215,12 @@ namespace Melretec.ch.Firma.Game.Companies
     }
 
     /// <summary>
-    /// Both bounds are inclusive, measured to the exact time of day.
+    /// Both bounds are inclusive days; the transaction's time of day is not counted.
     /// </summary>
     private static bool TransactionIsWithinPeriod (FinanceTransaction transaction, DateTime firstDate, DateTime lastDate)
     {
-      double diffFromFirstDate = (transaction.Date - firstDate).TotalDays;
-      double diffFromLastDate  = (lastDate - transaction.Date).TotalDays;
+      double diffFromFirstDate = (transaction.Date.Date - firstDate).TotalDays;
+      double diffFromLastDate  = (lastDate - transaction.Date.Date).TotalDays;
       return (diffFromFirstDate >= 0.0 && diffFromLastDate  >= 0.0 );
     }
     #endregion Private methods --------------------------------------------------

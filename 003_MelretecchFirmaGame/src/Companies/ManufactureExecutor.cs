@@ -80,21 +80,22 @@ namespace Melretec.ch.Firma.Game.Companies
       }
 
       double manufactured;
-      // A started unit is finished first by asking only for its stored fraction; this goes with
-      // the 0.999 check below.
+      // A started unit is finished first by asking only for the rest of it; the stored fraction
+      // then counts towards the unit.
       if (item.PartiallyFinishedProducts > 0)
       {
-        manufactured = ManufactureNumberOfItems(item, item.PartiallyFinishedProducts);
+        manufactured = ManufactureNumberOfItems(item, 1 - item.PartiallyFinishedProducts);
       }
       else
       {
         manufactured = ManufactureNumberOfItems(item, 1);
       }
       item.ManufacturedLastTime += manufactured;
+      manufactured += item.PartiallyFinishedProducts;
       UpdateOrderdProduction(item, manufactured);
       
       // Returns true only for a whole unit; a fraction means the resources are used up.
-      return manufactured > 0.999;
+      return manufactured >= 1;
     }
 
     /// <summary>
@@ -141,8 +142,7 @@ namespace Melretec.ch.Firma.Game.Companies
         return;
       }
 
-      // When finishing a stored fraction, e.g. 0.4, the result 0.4 has no whole part, so the unit
-      // is never completed and that fraction stays stored.
+      // When finishing a stored fraction, e.g. 0.4, the 0.6 made now completes the unit.
       double wholeNumbers = Math.Floor(manufactured);
       double fractionalNumber = manufactured - wholeNumbers;
       item.PlannedProduction -= (uint)wholeNumbers;
