@@ -2,6 +2,7 @@ using Bunit;
 using Melretec.ch.Firma.Game.Companies;
 using Melretec.ch.Firma.Game.Worlds;
 using Melretec.ch.Firma.GameServer;
+using Melretec.ch.Firma.UI.Shared.Controls;
 using Melretec.ch.Firma.UI.Shared.Library;
 using Melretec.ch.Firma.UI.Shared.Pages;
 using Melretec.ch.Firma.UI.Shared.Services;
@@ -35,6 +36,14 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
         saved.Initialize();
         Assert.Equal(server.Address, saved.ServerAddress);
         Assert.Equal("admin", saved.UserName);
+
+        // One click logs on once, also where the control stays on screen after the logon.
+        server.CreatePlayer("nina", "Nina AG");
+        var control = ui.Render<ConnectionControl>();
+        control.Find("input[placeholder=Benutzername]").Change("nina");
+        control.Find("input[placeholder=Passwort]").Change("pw");
+        FirmaUi.Button(control, "Anmelden").Click();
+        Assert.Single(File.ReadLines(server.Directory.Logger.TraceFilePath), line => line.EndsWith("'nina' logged on."));
     }
 
     [Fact]
@@ -70,8 +79,9 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     {
         using FirmaUi ui = new(server.Address);
         ui.RenderLoggedOn<ProfilePage>("admin", "admin");
+        server.CreatePlayer("otto", "Otto AG");
         var page = ui.Render<NewGamerPage>();
-        page.Find("input[placeholder=Kontoname]").Change("gerda");
+        page.Find("input[placeholder=Kontoname]").Change("otto");
         page.Find("input[placeholder=Passwort]").Change("pw");
         page.Find("input[placeholder=Bestätigung]").Change("pw");
         page.Find("input[placeholder=Name]").Change("Gerda");
@@ -79,6 +89,11 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
         FirmaUi.Button(page, "Speichern").Click();
         Assert.Contains("Bitte Firmennamen angeben.", page.Markup);
         page.Find("input[placeholder=Firmenname]").Change("Gerda AG");
+        FirmaUi.Button(page, "Speichern").Click();
+        // Another session created "otto" after this logon: the server refuses it, and the company
+        // name stays free for the next try.
+        Assert.Contains("Fehler beim Anlegen des Spielers", page.Markup);
+        page.Find("input[placeholder=Kontoname]").Change("gerda");
         FirmaUi.Button(page, "Speichern").Click();
 
         Assert.EndsWith("/profile", ui.Services.GetRequiredService<NavigationManager>().Uri);

@@ -128,10 +128,9 @@ namespace Melretec.ch.Firma.UI.Shared.Controls {
                 // Settings are saved before the world is loaded, so a world error still keeps the
                 // entered address and user name.
                 StoreNewLogonSettingsValues();
+                Error = false;
                 InitializeWorldData( proxy );
                 UpdateSessionStatus();
-
-                Error = false;
             } catch ( Exception ex ) {
                 Console.WriteLine( $"Exception {ex.GetType().Name}: {ex.Message}" );
                 HandleLogonError();
@@ -267,8 +266,8 @@ namespace Melretec.ch.Firma.UI.Shared.Controls {
 
             // Logon form
             builder.OpenElement( 20, "form" );
-            // Both this submit handler and the button's click handler call into logon; the click
-            // handler logs on directly, the submit then goes through OnSubmit.
+            // The button's click handler logs on and cancels the form's submit, so a click or Enter
+            // in a field logs on once.
             builder.AddAttribute( 21, "onsubmit", EventCallback.Factory.Create<EventArgs>( this, OnSubmit ) );
 
             builder.OpenElement( 22, "input" );
@@ -294,6 +293,7 @@ namespace Melretec.ch.Firma.UI.Shared.Controls {
             builder.AddAttribute( 36, "class", "btn btn-primary" );
             builder.AddAttribute( 37, "type", "submit" );
             builder.AddAttribute( 38, "onclick", EventCallback.Factory.Create<MouseEventArgs>( this, Logon ) );
+            builder.AddEventPreventDefaultAttribute( 41, "onclick", true );
             builder.AddContent( 39, "Anmelden" );
             builder.CloseElement();
 

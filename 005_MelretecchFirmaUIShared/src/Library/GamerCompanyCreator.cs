@@ -62,9 +62,10 @@ public class GamerCompanyCreator
         catch (Exception e)
         {
             Logger.WriteLog(ILogger.LoggingLevel.Error, "Fehler beim Senden an den Server: " + e.Message);
-            // Removes the gamer added above. The bare throw then rethrows the original exception
-            // with its stack trace.
+            // Removes the gamer and the company added above. The bare throw then rethrows the
+            // original exception with its stack trace.
             World.GamersManager.RemoveGamer(newUser.Id);
+            World.CompaniesManager.RemoveCompany(newCompany.Id);
             throw;
         }
     }
