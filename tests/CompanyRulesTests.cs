@@ -75,6 +75,16 @@ public class CompanyRulesTests
     }
 
     [Fact]
+    public void L5_FiringMoreThanTheStaffLeavesNone()
+    {
+        using TempDirectory temp = new();
+        CompanyData data = new Company("Holz AG", "Bern", "anna", temp.CreateWorld()).Data;
+        data.ProductionEmployees.FirePipeline = new(1) { NewestValue = 60 };
+        data.OnDayPassed(MONDAY);
+        Assert.Equal(0u, data.ProductionEmployees.Number);
+    }
+
+    [Fact]
     public void L5_MachinesKeepFullEfficiencyTwoYearsThenWearOutOverThreeMore()
     {
         DateTime bought = new(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);

@@ -265,9 +265,9 @@ namespace Melretec.ch.Firma.Game.Companies {
             ProductionEmployees.Number += ProductionEmployees.HirePipeline.PushAndGetOldest();
             SalesEmployees.Number += SalesEmployees.HirePipeline.PushAndGetOldest();
             Finance.AddTransaction(date, FinanceTransaction.TransactionType.HIRING_COSTS, -totalCost);
-            // Fires are taken off after hires have been added.
-            ProductionEmployees.Number -= ProductionEmployees.FirePipeline.PushAndGetOldest();
-            SalesEmployees.Number -= SalesEmployees.FirePipeline.PushAndGetOldest();
+            // Fires are taken off after hires have been added, at most down to no staff.
+            ProductionEmployees.Number -= Math.Min(ProductionEmployees.Number, ProductionEmployees.FirePipeline.PushAndGetOldest());
+            SalesEmployees.Number -= Math.Min(SalesEmployees.Number, SalesEmployees.FirePipeline.PushAndGetOldest());
         }
 
         /// <summary>
