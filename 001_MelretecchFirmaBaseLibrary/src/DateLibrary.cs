@@ -124,7 +124,7 @@ public static class DateLibrary
         {
             // The constructor throws for days the month lacks, e.g. 30 in February, which the
             // catch maps to false.
-            var dt = new DateTime(dtMonat.Year, dtMonat.Month, (int)iTag);
+            _ = new DateTime(dtMonat.Year, dtMonat.Month, (int)iTag);
             return true;
         }
         catch

@@ -172,11 +172,9 @@ namespace Melretec.ch.Firma.Game.Companies {
         /// Throws InconsistentGameData when no region name matches, ignoring case.
         /// </summary>
         public CompanySubsidiary GetSubsidiaryByRegionName(string regionName) {
-            CompanySubsidiary?
-                company = Subsidiaries.FirstOrDefault(s => s.Location.Name.Equals(regionName,
+            return Subsidiaries.FirstOrDefault(s => s.Location.Name.Equals(regionName,
                     StringComparison.CurrentCultureIgnoreCase)) ??
                 throw new InconsistentGameData("No subsidiary found for region '" + regionName + "'.");
-            return company;
         }
 
         /// <summary>
@@ -230,7 +228,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             uint oldestEngines = EnginePipeline.PushAndGetOldest();
             EnginesManager.AddSeveralEngines(oldestEngines);
 
-            decimal totalCost = (decimal)newestEngines * (decimal)World.Data.Inflation *
+            decimal totalCost = newestEngines * (decimal)World.Data.Inflation *
                                 World.Data.EngineInvestment;
             Finance.AddTransaction(date, FinanceTransaction.TransactionType.INVESTMENT_COST, -totalCost);
         }
@@ -258,9 +256,9 @@ namespace Melretec.ch.Firma.Game.Companies {
 
             decimal totalCost = 0;
             // Hiring costs are charged for the newest pipeline value, read before the push below.
-            totalCost += (decimal)ProductionEmployees.HirePipeline.NewestValue * World.Data.HiringCosts *
+            totalCost += ProductionEmployees.HirePipeline.NewestValue * World.Data.HiringCosts *
                          (decimal)Inflation;
-            totalCost += (decimal)SalesEmployees.HirePipeline.NewestValue * World.Data.HiringCosts *
+            totalCost += SalesEmployees.HirePipeline.NewestValue * World.Data.HiringCosts *
                          (decimal)Inflation;
             ProductionEmployees.Number += ProductionEmployees.HirePipeline.PushAndGetOldest();
             SalesEmployees.Number += SalesEmployees.HirePipeline.PushAndGetOldest();
@@ -315,7 +313,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             uint oldestRawMaterial = RawMaterialPipeline.PushAndGetOldest();
 
             Finance.AddTransaction(date, FinanceTransaction.TransactionType.RAW_MATERIAL_PURCHASE,
-                -((decimal)latestRawMaterial * rawMaterialPrice * (decimal)Inflation));
+                -(latestRawMaterial * rawMaterialPrice * (decimal)Inflation));
             RawMaterial += oldestRawMaterial;
         }
 

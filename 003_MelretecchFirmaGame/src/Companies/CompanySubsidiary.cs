@@ -75,7 +75,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         }
 
         public GrpcSubsidiary ToGrpc() {
-            GrpcSubsidiary result = new() { RegionName = Location.Name, MarketingCosts = (GrpcDecimal)MarketingCosts };
+            GrpcSubsidiary result = new() { RegionName = Location.Name, MarketingCosts = MarketingCosts };
             foreach (ProductInSubsidiary product in Products) {
                 result.ProductsInSubsidiary.Add(product.ToGrpc());
             }
@@ -101,9 +101,7 @@ namespace Melretec.ch.Firma.Game.Companies {
             ProductInSubsidiary product = GetProductInSubsidiaryByProductName(manufactureItemName);
             if (product.PlannedDelivery < 1)
                 return false;
-            PipelineUint onTheWay = product.OnTheWay;
-            uint newest = onTheWay.NewestValue;
-            onTheWay.NewestValue = newest + 1;
+            product.OnTheWay.NewestValue++;
             product.PlannedDelivery--;
             return true;
         }

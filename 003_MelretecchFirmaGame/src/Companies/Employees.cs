@@ -29,7 +29,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         /// SalaryFactor is not taken from the message and stays at 1.
         /// </summary>
         public Employees(GrpcEmployees grpcEmployees) {
-            Number = (uint)grpcEmployees.Number;
+            Number = grpcEmployees.Number;
             HirePipeline = new PipelineUint(grpcEmployees.HirePipeline);
             FirePipeline = new PipelineUint(grpcEmployees.FirePipeline);
         }

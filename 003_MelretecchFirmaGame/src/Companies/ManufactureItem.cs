@@ -31,8 +31,7 @@ namespace Melretec.ch.Firma.Game.Companies
     /// </summary>
     public ManufactureItem(GrpcManufactureItem grpcManufactureItem, ProductTypeManager productsManager)
     {
-      ProductType product = productsManager.GetProductByName(grpcManufactureItem.ProductName);
-      Product = product;
+      Product = productsManager.GetProductByName(grpcManufactureItem.ProductName);
       PlannedProduction  = grpcManufactureItem.PlannedProduction;
       FinishedProducts   = grpcManufactureItem.FinishedProducts;
       PartiallyFinishedProducts = grpcManufactureItem.PartiallyFinished;

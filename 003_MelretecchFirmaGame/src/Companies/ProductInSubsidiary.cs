@@ -94,7 +94,7 @@ namespace Melretec.ch.Firma.Game.Companies
         public gRPCContract.Proto.GrpcProductInSubsidiary ToGrpc() => new gRPCContract.Proto.GrpcProductInSubsidiary()
         {
             OnStock = OnStock,
-            Price = (gRPCContract.Proto.GrpcDecimal)Price,
+            Price = Price,
             OnTheWay= OnTheWay.ToString(),
             ProductName = ProductTypeData.Name,
             PlannedDelivery = PlannedDelivery

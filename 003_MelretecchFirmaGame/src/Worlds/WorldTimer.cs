@@ -104,8 +104,7 @@ namespace Melretec.ch.Firma.Game.Worlds
                 return Timeout.Infinite; // Disable timer if speed factor is zero or negative
             }
 
-            var tickInterval = NUMBER_OF_MS_PER_DAY / TimerData.SpeedFactor;
-            return tickInterval;
+            return NUMBER_OF_MS_PER_DAY / TimerData.SpeedFactor;
         }
 
         private void StartTimer()

@@ -182,7 +182,7 @@ namespace Melretec.ch.Firma.UI.Shared.Pages
                         builder.OpenElement(48, "b");
                         // In transit shows the sum over all entries that are on the way; in stock
                         // shows one value.
-                        builder.AddContent(49, (object)product.OnTheWay.GetSum());
+                        builder.AddContent(49, product.OnTheWay.GetSum());
                         builder.CloseElement();
                         builder.CloseElement();
                         builder.CloseElement();
@@ -215,7 +215,7 @@ namespace Melretec.ch.Firma.UI.Shared.Pages
                     builder.OpenElement(60, "button");
                     builder.AddAttribute(61, "class", "btn btn-primary");
                     builder.AddAttribute(62, "type", "submit");
-                    builder.AddAttribute(63, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Execute)));
+                    builder.AddAttribute(63, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Execute));
                     builder.AddMarkupContent(64, " Ausführen ");
                     builder.CloseElement();
                 }
