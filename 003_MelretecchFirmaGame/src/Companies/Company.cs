@@ -184,7 +184,7 @@ namespace Melretec.ch.Firma.Game.Companies
                 throw new UnexpectedGameOperation($"Region '{regionName}' does not exist.");
             }
 
-            if (CheckWhetherASubsidiryExistsForRegion(regionName))
+            if (CheckWhetherASubsidiaryExistsForRegion(regionName))
             {
                 throw new UnexpectedGameOperation($"Company already has a subsidiary in '{regionName}'.");
             }
@@ -211,7 +211,7 @@ namespace Melretec.ch.Firma.Game.Companies
         }
 
 
-        private bool CheckWhetherASubsidiryExistsForRegion(string regionName)
+        private bool CheckWhetherASubsidiaryExistsForRegion(string regionName)
         {
             foreach (var subsidiary in Data.Subsidiaries)
             {
@@ -227,11 +227,11 @@ namespace Melretec.ch.Firma.Game.Companies
 
         private uint GetDistanceToRegion(string regionName)
         {
-            var regionNames = Data.World.RegionsManager.GetRegionByName(RegionName).Data.RegionDistances;
+            var regionDistances = Data.World.RegionsManager.GetRegionByName(RegionName).Data.RegionDistances;
 
             try
             {
-                return regionNames[regionName];
+                return regionDistances[regionName];
             }
             catch (KeyNotFoundException)
             {

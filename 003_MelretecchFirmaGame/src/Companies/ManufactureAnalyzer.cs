@@ -16,14 +16,14 @@ namespace Melretec.ch.Firma.Game.Companies
 
     public uint CalculateManHoursOfLastManufacture()
     {
-      UInt32 MHours = 0;
+      UInt32 manHours = 0;
       foreach (ManufactureItem currentItem in Data.ManufactureItemsManager.ManufactureItems)
       {
         // Each product's share is truncated to a whole number before it is added, so fractional
         // hours are lost for every item.
-        MHours += (uint)(currentItem.ManufacturedLastTime * currentItem.Product.ManHoursPerUnit);
+        manHours += (uint)(currentItem.ManufacturedLastTime * currentItem.Product.ManHoursPerUnit);
       }
-      return MHours;
+      return manHours;
     }
     /// <summary>
     /// Returns formatted text, not a number, and does not apply inflation, unlike the cost booked

@@ -92,7 +92,7 @@ namespace Melretec.ch.Firma.Game.Companies
       }
       item.ManufacturedLastTime += manufactured;
       manufactured += item.PartiallyFinishedProducts;
-      UpdateOrderdProduction(item, manufactured);
+      UpdateOrderedProduction(item, manufactured);
       
       // Returns true only for a whole unit; a fraction means the resources are used up.
       return manufactured >= 1;
@@ -102,7 +102,7 @@ namespace Melretec.ch.Firma.Game.Companies
     /// Execute the manufacturing of one item.
     /// </summary>
     /// <param name="item">Item to manufacture.</param>
-    /// <param name="numberOfItems">Number of items tu manufacture</param>
+    /// <param name="numberOfItems">Number of items to manufacture</param>
     /// <returns>
     /// how many items could be manufactured within given resources.
     /// Can be fractional if only less than one item could be manufactured.
@@ -135,7 +135,7 @@ namespace Melretec.ch.Firma.Game.Companies
     /// Whole units move from planned to finished, and only the remaining fraction is stored as
     /// partial progress.
     /// </summary>
-    private static void UpdateOrderdProduction(ManufactureItem item, double manufactured)
+    private static void UpdateOrderedProduction(ManufactureItem item, double manufactured)
     {
       if (manufactured <= 0)
       {

@@ -65,14 +65,14 @@ public ManufactureManager(RepeatedField<GrpcManufactureItem> grpcManufactureItem
     public void ReadData(XmlNode rootNode)
     {
       ManufactureItems.Clear();
-      XmlNode? manufatureItemNodes = rootNode.SelectSingleNode(XML_MANUFACTURE_NODE_NAME);
-      if (manufatureItemNodes == null)
+      XmlNode? manufactureItemNodes = rootNode.SelectSingleNode(XML_MANUFACTURE_NODE_NAME);
+      if (manufactureItemNodes == null)
       {
         CreateDefaultManufactureItems();
         return;
       }
 
-      foreach (XmlNode currItemNode in manufatureItemNodes)
+      foreach (XmlNode currItemNode in manufactureItemNodes)
       {
         // Each item's product name must be known to ProductsManager.
         ManufactureItem item = ManufactureItem.ReadData(currItemNode, ProductsManager);

@@ -33,13 +33,13 @@ namespace Melretec.ch.Firma.Game.Companies
 
     private void ExecuteDelivery()
     {
-      double totalDistance = 0;
+      double totalShippingCosts = 0;
       foreach (CompanySubsidiary currSubsidiary in Data.Subsidiaries)
       {
-        totalDistance += currSubsidiary.ExecuteDelivery();
+        totalShippingCosts += currSubsidiary.ExecuteDelivery();
       }
-      // Total distance times base cost times inflation; it is booked without a negative sign.
-      decimal transportationCosts = (decimal)totalDistance * WorldData.BaseTransportationCosts * (decimal)WorldData.Inflation;
+      // Shipping costs times base cost times inflation; it is booked without a negative sign.
+      decimal transportationCosts = (decimal)totalShippingCosts * WorldData.BaseTransportationCosts * (decimal)WorldData.Inflation;
       Data.Finance.AddTransaction(Date, FinanceTransaction.TransactionType.TRANSPORTATION_COSTS, transportationCosts);
     }
 

@@ -72,7 +72,7 @@ namespace Melretec.ch.Firma.Game.Companies
             string productname = ConfigurationLibrary.GetSingleStringValue(xmlProductNode, XML_PRODUCT_NAME_KEY);
             ProductType product = world.Data.ProductsManager.GetProductByName(productname);
             // Parses the string that WriteToXml writes with OnTheWay.ToString().
-            PipelineUint OnTheWayNode = new PipelineUint(ConfigurationLibrary.GetSingleStringValue(xmlProductNode, XML_ON_THE_WAY_KEY));
+            PipelineUint onTheWay = new PipelineUint(ConfigurationLibrary.GetSingleStringValue(xmlProductNode, XML_ON_THE_WAY_KEY));
             // PlannedDelivery is optional. An InvalidXmlConfig while reading it leaves 0, so files
             // without that element still load. The other fields have no such guard.
             uint plannedDelivery = 0;
@@ -84,7 +84,7 @@ namespace Melretec.ch.Firma.Game.Companies
             {
                 //ignore
             }
-            return new ProductInSubsidiary(product, OnTheWayNode)
+            return new ProductInSubsidiary(product, onTheWay)
             {
                 Price = ConfigurationLibrary.GetSingleDecimalValue(xmlProductNode, XML_PRICE_KEY),
                 OnStock = ConfigurationLibrary.GetSingleUintValue(xmlProductNode, XML_ON_STOCK_KEY),

@@ -56,14 +56,14 @@ public class BasePageExecutor
         }
         try
         {
-            decimal percentAsDecimal = decimal.Parse(value);
-            if (percentAsDecimal < 0)
+            decimal decimalValue = decimal.Parse(value);
+            if (decimalValue < 0)
             {
                 throw new InputException("Der Wert '" + value + "' ist negativ. Bitte positiven Wert verwenden.");
             }
             else
             {
-                return percentAsDecimal;
+                return decimalValue;
             }
         }
         catch (FormatException)

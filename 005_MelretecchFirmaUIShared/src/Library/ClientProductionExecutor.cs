@@ -47,10 +47,10 @@ public class ClientProductionExecutor : BasePageExecutor
         FireToday = GetUintValueFromString(Page.FireToday);
         OrderRawMaterialToday = GetUintValueFromString(Page.OrderRawMaterialToday);
         OrderEnginesToday = GetUintValueFromString(Page.OrderEnginesToday);
-        ExtraceDataFromManufacturingOrders();
+        ExtractDataFromManufacturingOrders();
     }
 
-    private void ExtraceDataFromManufacturingOrders()
+    private void ExtractDataFromManufacturingOrders()
     {
         for (int i = 0; i < Page.ManufactureItemsManager.Count; i++)
         {
