@@ -192,7 +192,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         #region Read / Write Subsidiaries
 
         private void ReadSubsidiariesFromXml(XmlNode rootNode) {
-            XmlNode? subsidiariesNode = rootNode.SelectSingleNode("Subsidiaries");
+            XmlNode? subsidiariesNode = rootNode.SelectSingleNode(CompanySubsidiary.XML_SUBSIDIARIES_ROOT_KEY);
             if (subsidiariesNode == null) return;
 
             foreach (XmlNode subsidiaryNode in subsidiariesNode) {
@@ -201,7 +201,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         }
 
         private void WriteSubsidiariesToXml(XmlWriter xmlWriter) {
-            xmlWriter.WriteStartElement("Subsidiaries");
+            xmlWriter.WriteStartElement(CompanySubsidiary.XML_SUBSIDIARIES_ROOT_KEY);
             foreach (CompanySubsidiary subsidiary in Subsidiaries) {
                 subsidiary.WriteToXml(xmlWriter);
             }

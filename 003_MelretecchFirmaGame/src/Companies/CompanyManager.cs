@@ -282,7 +282,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         private void WriteCompanyDataToXml(CompanyManagerConfigurationFile fileWriter) {
             XmlWriter writer = fileWriter.XmlWriter;
             writer.WriteStartDocument();
-            writer.WriteStartElement("Companies");
+            writer.WriteStartElement(CompanyManagerConfigurationFile.XML_ROOT_NODE_NAME);
 
             foreach (Company company in Companies) {
                 company.WriteToXml(writer);

@@ -68,7 +68,7 @@ namespace Melretec.ch.Firma.Game.Companies {
         public void ReadProductsFromXml(XmlNode xmlSubsidiaryNode) {
             Products.Clear();
 
-            foreach (XmlNode productNode in xmlSubsidiaryNode.SelectNodes("ProductInSubsidiary") ??
+            foreach (XmlNode productNode in xmlSubsidiaryNode.SelectNodes(ProductInSubsidiary.XML_ROOT_KEY) ??
                          throw new InvalidXmlConfig("Root for products in subsidiary not found.")) {
                 Products.Add(ProductInSubsidiary.ReadFromXml(productNode, Location.World));
             }

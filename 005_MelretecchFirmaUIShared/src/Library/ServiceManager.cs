@@ -73,7 +73,7 @@ namespace Melretec.ch.Firma.UI.Shared.Library {
         /// </summary>
         public virtual void Initialize() {
             // Create a logger
-            Logger = new Logger( System.IO.Path.Combine( BaseDataDirectory, "Trace" ) );
+            Logger = new Logger( System.IO.Path.Combine( BaseDataDirectory, BaseLibrary.Loggers.Logger.DEFAULT_LOG_DIRECTORY ) );
             // Starts at Info with logging enabled; InstantiateSettings later overwrites level and
             // enable flag from the stored settings.
             Logger.Initialize( ILogger.LoggingLevel.Info, true );
