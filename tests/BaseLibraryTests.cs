@@ -18,7 +18,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L1_LoggerWritesOneCsvFilePerDayAndDropsEntriesBelowItsLevel()
+    public void LoggerWritesOneCsvFilePerDayAndDropsEntriesBelowItsLevel()
     {
         using TempDirectory temp = new();
         Logger logger = new(Path.Combine(temp.Path, "Log"));
@@ -33,7 +33,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L1_LoggerSettingsRoundTripThroughXmlAndKeepValuesOnUnknownLevel()
+    public void LoggerSettingsRoundTripThroughXmlAndKeepValuesOnUnknownLevel()
     {
         LoggerSettings written = new() { LoggingLevel = ILogger.LoggingLevel.Critical, LoggingIsEnabled = false };
         StringWriter text = new();
@@ -57,7 +57,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L2_ConfigurationFileWritesOnlyOnWriteToFileAndLibraryReadsTypedValues()
+    public void ConfigurationFileWritesOnlyOnWriteToFileAndLibraryReadsTypedValues()
     {
         using TempDirectory temp = new();
         using (TestConfigurationFile file = new(temp.Path, true))
@@ -92,7 +92,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L3_DatesRoundTripInIsoFormAndMonthEndsAreFound()
+    public void DatesRoundTripInIsoFormAndMonthEndsAreFound()
     {
         DateTime time = new(2024, 3, 5, 10, 20, 30, 45);
         Assert.Equal("2024-03-05 10:20:30 045", time.ToIsoWithMilliseconds());
@@ -108,7 +108,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L3_TimeSpansVersionsAndIds()
+    public void TimeSpansVersionsAndIds()
     {
         Assert.Equal("1500ms", 1500.MillisecondsToString());
         Assert.Equal("2s 500ms", 2500.MillisecondsToString());
@@ -118,7 +118,7 @@ public class BaseLibraryTests
     }
 
     [Fact]
-    public void L4_PipelineMovesValuesToTheOldestSlotAndRoundTripsAsString()
+    public void PipelineMovesValuesToTheOldestSlotAndRoundTripsAsString()
     {
         PipelineUint pipeline = new(3);
         pipeline.NewestValue = 5;

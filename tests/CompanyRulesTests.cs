@@ -11,7 +11,7 @@ public class CompanyRulesTests
     private static readonly DateTime MONDAY = new(2025, 3, 3, 0, 0, 0, DateTimeKind.Utc);
 
     [Fact]
-    public void L5_LedgerSkipsZeroAndMonthMergeCollapsesThePreviousMonthPerType()
+    public void LedgerSkipsZeroAndMonthMergeCollapsesThePreviousMonthPerType()
     {
         FinanceManager finance = FinanceManager.CreateDefault();
         finance.AddTransaction(new DateTime(2025, 1, 10), TransactionType.ENERGY_COST, 0m);
@@ -36,7 +36,7 @@ public class CompanyRulesTests
     }
 
     [Fact]
-    public void L5_ManufacturingSharesResourcesOnWeekdaysAndTheAnalyzerSumsIt()
+    public void ManufacturingSharesResourcesOnWeekdaysAndTheAnalyzerSumsIt()
     {
         using TempDirectory temp = new();
         World world = temp.CreateWorld();
@@ -75,7 +75,7 @@ public class CompanyRulesTests
     }
 
     [Fact]
-    public void L5_FiringMoreThanTheStaffLeavesNone()
+    public void FiringMoreThanTheStaffLeavesNone()
     {
         using TempDirectory temp = new();
         CompanyData data = new Company("Holz AG", "Bern", "anna", temp.CreateWorld()).Data;
@@ -85,7 +85,7 @@ public class CompanyRulesTests
     }
 
     [Fact]
-    public void L5_MachinesKeepFullEfficiencyTwoYearsThenWearOutOverThreeMore()
+    public void MachinesKeepFullEfficiencyTwoYearsThenWearOutOverThreeMore()
     {
         DateTime bought = new(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         ManufacturingEngine engine = new(new GrpcManufacturingEngine { BuyDate = new GrpcDateTime(bought) });
@@ -95,7 +95,7 @@ public class CompanyRulesTests
     }
 
     [Fact]
-    public void L5_SubsidiaryIsBookedAndReceivesPlannedGoodsAfterItsDistance()
+    public void SubsidiaryIsBookedAndReceivesPlannedGoodsAfterItsDistance()
     {
         using TempDirectory temp = new();
         World world = temp.CreateWorld();
@@ -122,7 +122,7 @@ public class CompanyRulesTests
     }
 
     [Fact]
-    public void L5_CompanyCrossesTheWireWithItsLedgerPipelinesAndSubsidiaries()
+    public void CompanyCrossesTheWireWithItsLedgerPipelinesAndSubsidiaries()
     {
         using TempDirectory temp = new();
         World world = temp.CreateWorld();

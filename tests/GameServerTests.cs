@@ -17,14 +17,14 @@ public class GameServerTests(GameServerFixture server) : IClassFixture<GameServe
     private static User NewUser(string id) => new() { Id = id, Password = "geheim", Name = "Spieler " + id, Email = id + "@firma.ch", AccessRight = AccessRight.User };
 
     [Fact]
-    public void S2_PingAnswersTheServerVersion()
+    public void PingAnswersTheServerVersion()
     {
         PingReply reply = new Proxy(server.Address).Ping("Test");
         Assert.Equal(new VersionLibrary(typeof(GameServerHost)).GetVersionString(), reply.ServerVersion);
     }
 
     [Fact]
-    public void S3_LogonGivesTokenAndRightWrongPasswordIsRefusedLogoutEndsToken()
+    public void LogonGivesTokenAndRightWrongPasswordIsRefusedLogoutEndsToken()
     {
         TokenProxy admin = server.LogonAsAdmin();
         Assert.True(admin.ActiveLogon);
@@ -41,7 +41,7 @@ public class GameServerTests(GameServerFixture server) : IClassFixture<GameServe
     }
 
     [Fact]
-    public void S4_AccountsAreAddedReadListedAndDeletedAndTraceIsWritten()
+    public void AccountsAreAddedReadListedAndDeletedAndTraceIsWritten()
     {
         TokenProxy admin = server.LogonAsAdmin();
         admin.AddUser(NewUser("berta"));
@@ -68,7 +68,7 @@ public class GameServerTests(GameServerFixture server) : IClassFixture<GameServe
     }
 
     [Fact]
-    public void S5_GameDataAndCompaniesGoThroughTheWorldsManagers()
+    public void GameDataAndCompaniesGoThroughTheWorldsManagers()
     {
         TokenProxy admin = server.LogonAsAdmin();
         World world = ClientWorld;
@@ -107,7 +107,7 @@ public class GameServerTests(GameServerFixture server) : IClassFixture<GameServe
     }
 
     [Fact]
-    public void S5_CallsThatNeedAdminRightsAreRefusedOnTheServerToo()
+    public void CallsThatNeedAdminRightsAreRefusedOnTheServerToo()
     {
         TokenProxy admin = server.LogonAsAdmin();
         admin.AddUser(NewUser("dora"));
@@ -128,7 +128,7 @@ public class GameServerTests(GameServerFixture server) : IClassFixture<GameServe
     }
 
     [Fact]
-    public void S1_S7_ARestartOnTheSameDirectoryKeepsAccountsAndCompanies()
+    public void ARestartOnTheSameDirectoryKeepsAccountsAndCompanies()
     {
         TempDirectory directory = new();
         RunningGameServer first = new(directory);

@@ -19,7 +19,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     private World ServerWorld => server.App.Services.GetRequiredService<World>();
 
     [Fact]
-    public void W1_LogonLoadsTheWorldAndSavesAddressAndAccountWrongPasswordIsRefused()
+    public void LogonLoadsTheWorldAndSavesAddressAndAccountWrongPasswordIsRefused()
     {
         using FirmaUi ui = new(server.Address);
         var page = ui.RenderLoggedOn<SettingsPage>("admin", "falsch");
@@ -47,7 +47,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W1_TheEndOfTheBrowserSessionLogsItsLogonOut()
+    public void TheEndOfTheBrowserSessionLogsItsLogonOut()
     {
         FirmaUi ui = new(server.Address);
         ui.RenderLoggedOn<ProfilePage>("admin", "admin");
@@ -58,7 +58,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W2_ProfileShowsAdminAndItsButtonsAndLogsOut()
+    public void ProfileShowsAdminAndItsButtonsAndLogsOut()
     {
         using FirmaUi ui = new(server.Address);
         var page = ui.RenderLoggedOn<ProfilePage>("admin", "admin");
@@ -75,7 +75,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W3_NewGamerPageCreatesAccountAndCompanyOnTheServer()
+    public void NewGamerPageCreatesAccountAndCompanyOnTheServer()
     {
         using FirmaUi ui = new(server.Address);
         ui.RenderLoggedOn<ProfilePage>("admin", "admin");
@@ -103,7 +103,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W4_RemoveGamerDeletesTheAccountAndItsCompanies()
+    public void RemoveGamerDeletesTheAccountAndItsCompanies()
     {
         server.CreatePlayer("hans", "Hans AG");
         using FirmaUi ui = new(server.Address);
@@ -117,7 +117,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W5_ProductionSendsPlanHiresAndOrdersAndNamesANonNumber()
+    public void ProductionSendsPlanHiresAndOrdersAndNamesANonNumber()
     {
         Company company = server.CreatePlayer("ida", "Ida AG");
         using FirmaUi ui = new(server.Address);
@@ -142,7 +142,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W6_ShippingSendsPlannedDeliveries()
+    public void ShippingSendsPlannedDeliveries()
     {
         Company company = server.CreatePlayer("jakob", "Jakob AG");
         using FirmaUi ui = new(server.Address);
@@ -156,7 +156,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W7_MarketingSendsPrices()
+    public void MarketingSendsPrices()
     {
         Company company = server.CreatePlayer("karl", "Karl AG");
         using FirmaUi ui = new(server.Address);
@@ -170,7 +170,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W8_ManagementFoundsASubsidiaryAndListsTheLedger()
+    public void ManagementFoundsASubsidiaryAndListsTheLedger()
     {
         Company company = server.CreatePlayer("lena", "Lena AG");
         using FirmaUi ui = new(server.Address);
@@ -184,7 +184,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W9_InfoShowsKindOfUiPlatformAndServerVersion()
+    public void InfoShowsKindOfUiPlatformAndServerVersion()
     {
         using FirmaUi ui = new(server.Address);
         var page = ui.Render<InfoPage>();
@@ -194,7 +194,7 @@ public class WebFrontEndTests(GameServerFixture server) : IClassFixture<GameServ
     }
 
     [Fact]
-    public void W10_W11_ConnectedPagesShowWelcomeAndHeaderWithCompanyAndGameDate()
+    public void ConnectedPagesShowWelcomeAndHeaderWithCompanyAndGameDate()
     {
         server.CreatePlayer("mia", "Mia AG");
         using FirmaUi ui = new(server.Address);

@@ -13,7 +13,7 @@ public class WorldTests
     private const int FAST_SPEED_FACTOR = 4_320_000;
 
     [Fact]
-    public void S1_S6_S7_WorldRunsTheCompanysDaysAndContinuesAfterRestart()
+    public void WorldRunsTheCompanysDaysAndContinuesAfterRestart()
     {
         using TempDirectory temp = new();
         World first = new(temp.Path, temp.Logger);
