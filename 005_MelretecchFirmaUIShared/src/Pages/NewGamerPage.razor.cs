@@ -23,7 +23,7 @@ public partial class NewGamerPage : ConnectedPage
     public bool NewUserIsAdmin { get; set; } = false;
     public string CompanyName { get; set; } = string.Empty;
     public List<Region> Regions { get; set; } = new();
-    public string SelectedRegionId { get; set; } = string.Empty;
+    public string SelectedRegionName { get; set; } = string.Empty;
     
     [Inject]
     public required NavigationManager NavigationManager { get; set; }
@@ -106,7 +106,7 @@ public partial class NewGamerPage : ConnectedPage
     private Company CreateNewCompany()
     {
         // AccountName is passed along with the company and is also the new user's Id.
-        return new Company(CompanyName, SelectedRegionId, AccountName, World!)
+        return new Company(CompanyName, SelectedRegionName, AccountName, World!)
         {
             Data = new CompanyData(World!)
         };
@@ -118,11 +118,11 @@ public partial class NewGamerPage : ConnectedPage
         {
             // Preselect the first region so the bound value matches what the select shows. Without
             // it, saving without touching the select would fail the region check.
-            SelectedRegionId = Regions[0].Name;
+            SelectedRegionName = Regions[0].Name;
         }
         else
         {
-            // With no regions, saving is still blocked later because SelectedRegionId stays empty.
+            // With no regions, saving is still blocked later because SelectedRegionName stays empty.
             Error = true;
             ErrorText = "Keine Regionen verfügbar.";
         }
@@ -173,7 +173,7 @@ public partial class NewGamerPage : ConnectedPage
             ErrorText = "Bitte Firmennamen angeben.";
             return false;
         }
-        if (SelectedRegionId == string.Empty)
+        if (SelectedRegionName == string.Empty)
         {
             Error = true;
             ErrorText = "Bitte Region auswählen.";
@@ -187,9 +187,9 @@ public partial class NewGamerPage : ConnectedPage
             ErrorText = "Eine Firma mit diesem Namen existiert bereits.";
             return false;
         }
-        // The select posts region names, so SelectedRegionId holds a name and must match one of
-        // the loaded regions.
-        if (Regions.All(r => r.Name != SelectedRegionId))
+        // The select posts region names, so the selected name must match one of the loaded
+        // regions.
+        if (Regions.All(r => r.Name != SelectedRegionName))
         {
             Error = true;
             ErrorText = "Die ausgewählte Region ist ungültig.";
