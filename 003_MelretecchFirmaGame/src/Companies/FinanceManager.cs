@@ -14,7 +14,7 @@ namespace Melretec.ch.Firma.Game.Companies
     #region constants -----------------------------------------------------------
     public const string XML_ROOT_NODE_NAME = "FinanceManager";
 
-    public static readonly decimal DEFAULT_INITIAL_BALANCE = 1000_0000M;
+    public static readonly decimal DEFAULT_INITIAL_BALANCE = 10_000_000M;
     #endregion constants --------------------------------------------------------
 
     #region Construction -----------------------------------------------------------

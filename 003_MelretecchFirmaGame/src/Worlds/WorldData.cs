@@ -17,8 +17,8 @@ namespace Melretec.ch.Firma.Game.Worlds
         private const string XML_KEY_BASE_SALARY = "BaseSalary";
         private const string XML_KEY_INFLATION = "Inflation";
         private const string XML_KEY_HIRING_COSTS = "HiringCosts";
-        private const string XML_KEY_SUBSIDIARY_INVESTEMENT_COSTS = "SubsidiaryInvestment";
-        private const string XML_KEY_ENGINE_INVESTEMENT_COSTS = "EngineInvestment";
+        private const string XML_KEY_SUBSIDIARY_INVESTMENT_COSTS = "SubsidiaryInvestment";
+        private const string XML_KEY_ENGINE_INVESTMENT_COSTS = "EngineInvestment";
         private const string XML_KEY_BASE_TRANSPORTATION_COSTS = "TransportCost";
 
 
@@ -160,7 +160,7 @@ namespace Melretec.ch.Firma.Game.Worlds
             }
             try
             {
-                SubsidiaryInvestment = ConfigurationLibrary.GetSingleDecimalValue(xmlNode, XML_KEY_SUBSIDIARY_INVESTEMENT_COSTS);
+                SubsidiaryInvestment = ConfigurationLibrary.GetSingleDecimalValue(xmlNode, XML_KEY_SUBSIDIARY_INVESTMENT_COSTS);
             }
             catch (InvalidXmlConfig)
             {
@@ -168,7 +168,7 @@ namespace Melretec.ch.Firma.Game.Worlds
             }
             try
             {
-                EngineInvestment = ConfigurationLibrary.GetSingleDecimalValue(xmlNode, XML_KEY_ENGINE_INVESTEMENT_COSTS);
+                EngineInvestment = ConfigurationLibrary.GetSingleDecimalValue(xmlNode, XML_KEY_ENGINE_INVESTMENT_COSTS);
             }
             catch (InvalidXmlConfig)
             {
@@ -203,8 +203,8 @@ namespace Melretec.ch.Firma.Game.Worlds
             xmlFileWriter.WriteElementString(XML_KEY_BASE_SALARY, BaseSalary.ToString());
             xmlFileWriter.WriteElementString(XML_KEY_HIRING_COSTS, HiringCosts.ToString());
             xmlFileWriter.WriteElementString(XML_KEY_INFLATION, Inflation.ToString());
-            xmlFileWriter.WriteElementString(XML_KEY_SUBSIDIARY_INVESTEMENT_COSTS, SubsidiaryInvestment.ToString());
-            xmlFileWriter.WriteElementString(XML_KEY_ENGINE_INVESTEMENT_COSTS, EngineInvestment.ToString());
+            xmlFileWriter.WriteElementString(XML_KEY_SUBSIDIARY_INVESTMENT_COSTS, SubsidiaryInvestment.ToString());
+            xmlFileWriter.WriteElementString(XML_KEY_ENGINE_INVESTMENT_COSTS, EngineInvestment.ToString());
             xmlFileWriter.WriteElementString(XML_KEY_BASE_TRANSPORTATION_COSTS, BaseTransportationCosts.ToString());
 
             //Write timer data
