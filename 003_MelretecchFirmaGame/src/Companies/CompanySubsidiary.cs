@@ -1,5 +1,4 @@
 using System.Xml;
-using Melretec.ch.Firma.BaseLibrary;
 using Melretec.ch.Firma.BaseLibrary.Exceptions;
 using Melretec.ch.Firma.Game.Exceptions;
 using Melretec.ch.Firma.Game.Worlds;
